@@ -24,7 +24,7 @@ public class NetModel
 		}
 	}
     //网络访问地址
-    private string serverurl = "https://api.game-platform.example/";
+    private string serverurl = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://api.game-platform.example/";
     private string cpsurl = "https://cps.game-platform.example/";
     //游戏对应的id--------------------------------------------------具体游戏参数1
     private int gid = 56;

@@ -204,6 +204,11 @@ public class PlayerControl : MonoBehaviour
             {
                 return;
             }
+            // A press on the ring during a round gets it ready to charge.
+            if (Contants.GAME_STATE == Game_State.Game && Contants.PLAY_STATE == Play_State.Wait)
+            {
+                Contants.PLAY_STATE = Play_State.Ready;
+            }
 
             if (Contants.PLAY_STATE != Play_State.Ready)
             {
