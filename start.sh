@@ -8,8 +8,13 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-dotnet build stubs/GameServer/GameServer.csproj -nologo -v q -clp:ErrorsOnly >&2
-dotnet build host/Host.csproj -nologo -v q -clp:ErrorsOnly >&2
+# Build quietly; show the build's output only if it fails.
+for project in stubs/GameServer/GameServer.csproj host/Host.csproj; do
+    if ! log=$(dotnet build "$project" -nologo -v q 2>&1); then
+        echo "$log" >&2
+        exit 1
+    fi
+done
 
 in_use() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 port=${GAME_SERVER_PORT:-5123}
@@ -27,4 +32,10 @@ for _ in $(seq 150); do
 done
 
 export GAME_SERVER_URL="http://127.0.0.1:$port/"
+# The server keeps its users in memory only, so by default each start is a new player with
+# PlayerPrefs of its own; set PLAYERPREFS_FILE to keep them across starts of one server.
+if [ -z "${PLAYERPREFS_FILE:-}" ]; then
+    export PLAYERPREFS_FILE="$(mktemp)"
+    trap 'kill "$server" 2>/dev/null; wait "$server" 2>/dev/null || true; rm -f "$PLAYERPREFS_FILE"' EXIT
+fi
 dotnet host/bin/Debug/net10.0/Host.dll "$@"

@@ -36,6 +36,7 @@ public static class Commands
                 case "press": return Press(rest);
                 case "release": EngineHost.Release(); return "ok release";
                 case "screen": return Screen(rest);
+                case "quit": return "ok quit";
                 default: return "error: unknown command '" + parts[0] + "' (tap, press, release, screen, quit)";
             }
         }

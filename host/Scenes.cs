@@ -67,7 +67,8 @@ public static class Scenes
         ["ExhibitionItem.reward_icon_mask"] = new Spec { Components = new[] { typeof(Image) } },
         ["ExhibitionItem.reward_red"] = new Spec { Components = new[] { typeof(Image) } },
         ["GuideView.tip_des"] = new Spec { Components = new[] { typeof(Text) } },
-        ["GuideView.tip_des2"] = new Spec { Components = new[] { typeof(Text) } },
+        ["GuideView.tip_des2"] = new Spec { Components = new[] { typeof(Text) }, Build = go => { go.GetComponent<Text>().text = "套圈用完啦，点击“+”看视频补充套圈"; go.SetActive(false); } },
+        ["GuideView.bg_mask3"] = new Spec { Build = go => go.SetActive(false) },
         ["SignView.sign_Btn"] = new Spec { Components = new[] { typeof(Image), typeof(Button) } },
         ["SignView.sign_Box"] = new Spec { Build = SignDays },
         ["RMBView.content"] = new Spec { Build = AmountSlots },
@@ -154,13 +155,17 @@ public static class Scenes
         ui.guideView_Obj = guide;
 
         var mainView = mainUi.GetComponent<MainUiView>();
-        // The start button sits where the ring is on screen; pressing it starts a round and,
-        // once its Image is off, charges the throw (PlayerControl.JudgeClick).
+        // The start button (screen pixels, bottom centre) covers the ring's resting place on
+        // screen; pressing it starts a round and, once its Image is off, charges the throw
+        // (PlayerControl.JudgeClick accepts presses within its size around it).
         var startPos = Child("start_pos", mainUi, typeof(Image), typeof(PressButton));
-        startPos.transform.position = new Vector3(375, 250, 0);
+        startPos.transform.position = new Vector3(540, 150, 0);
         Size(startPos, 300, 300);
         mainView.start_pos = startPos;
         player.start_Pos = startPos;
+        // The withdrawal tip sits in its node, which Init hides when red packets are off.
+        mainView.tixian_tip_node = Child("tixian_tip_node", mainUi, typeof(Image));
+        mainView.tixian_tip = Child("tixian_tip", mainView.tixian_tip_node, typeof(Text)).GetComponent<Text>();
         var centerBox = Child("center_box", mainUi);
         mainView.center_box = centerBox;
         var leftTrans = Child("left_trans", mainUi);
@@ -174,6 +179,8 @@ public static class Scenes
         player.power_slider = power.GetComponent<Slider>();
         player.power_slider_mark = Child("power_slider_mark", power, typeof(Image)).GetComponent<Image>();
 
+        // The tutorial overlay is hidden until UIManagerControl shows it to a new player.
+        guide.SetActive(false);
         var guideView = guide.GetComponent<GuideView>();
         guideView.CentenBox = centerBox;
         guideView.power = power;
@@ -199,6 +206,17 @@ public static class Scenes
         rmb.none = Child("none", rmb.winLog, typeof(Text));
         rmb.none.GetComponent<Text>().text = "暂无提现记录";
         rmb.winLog.SetActive(false);
+        // The two withdrawal conditions, each in its box (ChooseClick shows or hides the box).
+        rmb.level_content = Child("level_content", popView.RMBView);
+        rmb.tj_level_lab = Child("tj_level_lab", rmb.level_content, typeof(Text)).GetComponent<Text>();
+        rmb.tj_level_prog = Child("tj_level_prog", rmb.level_content, typeof(Slider)).GetComponent<Slider>();
+        rmb.tj_level_prog_lab = Child("tj_level_prog_lab", rmb.level_content, typeof(Text)).GetComponent<Text>();
+        rmb.tj_level_btn = Child("tj_level_btn", rmb.level_content, typeof(Image), typeof(Button)).GetComponent<Button>();
+        rmb.sign_content = Child("sign_content", popView.RMBView);
+        rmb.tj_sign_lab = Child("tj_sign_lab", rmb.sign_content, typeof(Text)).GetComponent<Text>();
+        rmb.tj_sign_prog = Child("tj_sign_prog", rmb.sign_content, typeof(Slider)).GetComponent<Slider>();
+        rmb.tj_sign_prog_lab = Child("tj_sign_prog_lab", rmb.sign_content, typeof(Text)).GetComponent<Text>();
+        rmb.tj_sign_btn = Child("tj_sign_btn", rmb.sign_content, typeof(Image), typeof(Button)).GetComponent<Button>();
 
         // The prize shelf (it slides back when a round starts): 23 containers and the prizes.
         var shelf = Root("item_shelf_pos", roots, false);
