@@ -35,7 +35,8 @@ export GAME_SERVER_URL="http://127.0.0.1:$port/"
 # The server keeps its users in memory only, so by default each start is a new player with
 # PlayerPrefs of its own; set PLAYERPREFS_FILE to keep them across starts of one server.
 if [ -z "${PLAYERPREFS_FILE:-}" ]; then
-    export PLAYERPREFS_FILE="$(mktemp)"
-    trap 'kill "$server" 2>/dev/null; wait "$server" 2>/dev/null || true; rm -f "$PLAYERPREFS_FILE"' EXIT
+    prefs=$(mktemp -d)
+    export PLAYERPREFS_FILE="$prefs/playerprefs.json"
+    trap 'kill "$server" 2>/dev/null; wait "$server" 2>/dev/null || true; rm -rf "$prefs"' EXIT
 fi
 dotnet host/bin/Debug/net10.0/Host.dll "$@"

@@ -49,7 +49,8 @@ public class Load : MonoBehaviour {
         string Game = NetModel.Instance.Game;
         // Overwrites the saved login data for this game key before logging in again.
         PlayerPrefs.SetString("loginData" + Game, null);
-        StartCoroutine("LoadNextLevel");
+        // LoadNextLevel, started by StartGame, is still waiting for the login: a second one would
+        // queue a load behind the first, which then never gets to switch.
         //请求登录
         NetControl.Instance.Initlogin();
     }

@@ -48,6 +48,7 @@ public sealed class Game : IDisposable
         host.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
         host.BeginOutputReadLine();
         host.BeginErrorReadLine();
+        lock (lines) mark = lines.Count;
         return this;
     }
 
@@ -59,21 +60,45 @@ public sealed class Game : IDisposable
         return this;
     }
 
-    /// <summary>Sends one command; later Until calls look only at what comes after it.</summary>
+    /// <summary>A player who took the new-user red packet and starts again: no packet, no tutorial.</summary>
+    public static Game Returning()
+    {
+        var game = new Game().StartMain();
+        game.Send("tap RedPackView OpenClick").Screen("GetRedView/money_lab: 6.66元");
+        game.Stop();
+        return game.StartMain();
+    }
+
+    /// <summary>Starts a round: the start button's slide has ended and the ring waits.</summary>
+    public Game Round()
+    {
+        Send("press start_pos").Until("开始游戏");
+        return Send("release").Wait(1.3);
+    }
+
+    /// <summary>Sends one command; Until then looks only at what comes from it on.</summary>
     public Game Send(string command)
     {
         lock (lines) mark = lines.Count;
         host.StandardInput.WriteLine(command);
+        Thread.Sleep(100);   // a few frames, as between a player's touches
         return this;
     }
 
     /// <summary>Waits for an output line after the last command that holds every given text.</summary>
-    public string Until(params string[] texts) => Wait(texts, false);
+    public string Until(params string[] texts) => Wait(l => texts.All(l.Contains), false, texts);
 
     /// <summary>Prints the screen (`screen`) until a line of it holds every given text.</summary>
-    public string Screen(params string[] texts) => Wait(texts, true);
+    public string Screen(params string[] texts) => Wait(l => texts.All(l.Contains), true, texts);
 
-    string Wait(string[] texts, bool screen)
+    /// <summary>Whether the object is active (the host finds active objects only).</summary>
+    public bool Active(string path)
+    {
+        Send("tap " + path + " ToString");
+        return Wait(l => l.Contains(".ToString = ") || l.StartsWith("error: no active object"), false, path).StartsWith("ok");
+    }
+
+    string Wait(Func<string, bool> match, bool screen, params string[] texts)
     {
         var clock = Stopwatch.StartNew();
         int from = mark;
@@ -85,8 +110,8 @@ public sealed class Game : IDisposable
             {
                 for (int i = from; i < lines.Count; i++)
                 {
-                    Assert.False(lines[i].StartsWith("error:") || lines[i].Contains("Exception:"), Tail());
-                    if (texts.All(lines[i].Contains)) return lines[i];
+                    if (match(lines[i])) return lines[i];
+                    Assert.False(Fault(lines[i]), Tail());
                 }
             }
         }
@@ -103,15 +128,17 @@ public sealed class Game : IDisposable
     public Game Wait(double seconds)
     {
         Thread.Sleep(TimeSpan.FromSeconds(seconds));
-        lock (lines) Assert.DoesNotContain(lines, l => l.StartsWith("error:") || l.Contains("Exception:"));
+        lock (lines) Assert.DoesNotContain(lines, Fault);
         return this;
     }
+
+    /// <summary>The token of the login that PlayerPrefs keeps.</summary>
+    public string Token => (string)JObject.Parse((string)JObject.Parse(File.ReadAllText(Prefs))["loginDataqwbtl"])["userinfo"]["token"];
 
     /// <summary>Calls the server stand-in as the saved login's user.</summary>
     public JObject Api(string path, string query = "")
     {
-        string token = (string)JObject.Parse((string)JObject.Parse(File.ReadAllText(Prefs))["loginDataqwbtl"])["userinfo"]["token"];
-        string url = "http://127.0.0.1:" + Port + "/" + path + "?type=android&gid=56&token=" + token + query;
+        string url = "http://127.0.0.1:" + Port + "/" + path + "?type=android&gid=56&token=" + Token + query;
         return JObject.Parse(http.GetStringAsync(url).Result);
     }
 
@@ -126,6 +153,10 @@ public sealed class Game : IDisposable
         host.WaitForExit();
         host = null;
     }
+
+    /// <summary>A script's exception, or a command that failed other than on an inactive object.</summary>
+    static bool Fault(string line) =>
+        line.StartsWith("error:") && !line.StartsWith("error: no active object") || line.Contains("Exception:");
 
     string Tail()
     {

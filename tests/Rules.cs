@@ -93,7 +93,7 @@ public class RulesInProcess
 public class RulesOnTheEngine
 {
     [Fact]
-    public void ObjectPoolReusesTheOldestDestroysUntaggedAndClearKeepsTheTag()
+    public void ObjectPoolReusesTheOldestDestroysUntaggedAndClearOnlyEmptiesTheTag()
     {
         EngineHost.RegisterScene("Empty", () => { });
         EngineHost.Start("Empty");
@@ -131,7 +131,7 @@ public class RulesInTheGame
         {
             game.Send("tap NetModel set_Token bogus");
             game.Send("tap MoneyUiControl AddCoin " + coins);
-            game.Until("token无效");
+            game.Until("金币兑换红包金额返回数据");   // refused: the gap stays pending
             game.Send("tap NetModel set_Token " + token);
         }
 

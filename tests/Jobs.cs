@@ -1,0 +1,84 @@
+// One test for each job of the plan, run as a player runs the game: the host's scenes in their own
+// process, the server stand-in on a loopback port, typed commands.
+using System.IO;
+using Xunit;
+
+public class StartJobs
+{
+    [Fact]
+    public void LaunchLogsInThenReusesTheLoginAndSendsOtherScenesToLoading()
+    {
+        using var game = new Game().StartMain();
+        Assert.True(game.Saw("Android device: abcdefggg"));
+        game.Stop();
+        game.Start("Main");
+        game.Until("添加埋点：25623");              // Load.Start: InitializeOnLoad went back to Loading
+        game.Screen("MoneyUiView/ring_text: 10/10");
+        Assert.False(game.Saw("Android device:"));  // the saved login, no device login
+    }
+
+    [Fact]
+    public void LoadingButtonsLogInAgainAndClearTheSavedData()
+    {
+        using var game = new Game().StartMain();
+        string first = game.Token;
+        game.Send("tap MainUiView ChangeAudio").Wait(0.5).Stop();
+        Assert.Contains("AudioSource", File.ReadAllText(game.Prefs));
+
+        game.Start().Send("tap Load ResetStartGame").Until("Android device:");
+        game.Screen("MoneyUiView/ring_text: 10/10");
+        Assert.NotEqual(first, game.Token);
+        game.Stop();
+
+        game.Start().Send("tap Load ClearData").Until("ok Load.ClearData");
+        Assert.DoesNotContain("AudioSource", File.ReadAllText(game.Prefs));
+    }
+
+    [Fact]
+    public void MainScreenIsSetUp()
+    {
+        using var game = new Game().StartMain();
+        game.Screen("MoneyUiView/coin_text: 0");
+        game.Screen("MoneyUiView/online_text: 09:5");
+        game.Screen("tixian_tip: ", "再解锁10个物品");
+        game.Send("tap item_Box/0/0 ToString").Until("= 宝箱");
+        game.Send("tap item_Box/22/0 ToString").Until("= coin");
+        game.Send("tap audioSource_audio get_isPlaying").Until("= True");
+        game.Send("tap RedPackView get_name").Until("= RedPackView");   // pop-ups registered: new-user packet open
+    }
+
+    [Fact]
+    public void NewPlayerGetsTheRedPacketThenTheTutorial()
+    {
+        using var game = new Game().StartMain();
+        game.Send("tap RedPackView OpenClick").Screen("GetRedView/money_lab: 6.66元");
+        game.Send("tap GetRedView BtnClick").Screen("GuideView/tip_des: 点击套圈开始游戏");
+        Assert.Equal("6.66", (string)game.Api("Gameapi/getRedBalance")["data"]["money"]);
+        game.Send("press start_pos").Send("release").Until("新手引导第二步");
+        game.Send("press right").Until("新手引导第三步");
+        game.Send("release").Send("press start_pos").Wait(1).Send("release").Until("新手引导第三步2");
+        game.Until("新手引导第四步");
+        game.Wait(1.6).Send("tap GuideView CanCloseGuid").Until("新手引导第五步");
+    }
+
+    [Fact]
+    public void RoundStartsAndReturnsToTheMainScreen()
+    {
+        using var game = Game.Returning();
+        Assert.True(game.Round().Active("return_btn"));
+        Assert.False(game.Active("music_btn"));
+        game.Send("tap MainUiView ReturnGame").Wait(1.2);
+        Assert.True(game.Active("music_btn"));
+        Assert.False(game.Active("return_btn"));
+        game.Round();
+    }
+
+    [Fact]
+    public void ArrowsMoveTheRingWithinTen()
+    {
+        using var game = Game.Returning().Round();
+        game.Send("press right").Wait(6).Send("release");
+        string position = game.Send("tap PlayerControl get_localPosition").Until("get_localPosition = (");
+        Assert.InRange(float.Parse(position.Split('(')[1].Split(',')[0]), 9.9f, 10.1f);
+    }
+}
