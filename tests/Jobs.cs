@@ -1,6 +1,7 @@
 // One test for each job of the plan, run as a player runs the game: the host's scenes in their own
 // process, the server stand-in on a loopback port, typed commands.
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class StartJobs
@@ -80,5 +81,58 @@ public class StartJobs
         game.Send("press right").Wait(6).Send("release");
         string position = game.Send("tap PlayerControl get_localPosition").Until("get_localPosition = (");
         Assert.InRange(float.Parse(position.Split('(')[1].Split(',')[0]), 9.9f, 10.1f);
+    }
+}
+
+public class PlayJobs
+{
+    /// <summary>Holds the ring to charge and lets go: a ring is thrown.</summary>
+    static Game Throw(Game game)
+    {
+        game.Send("press start_pos").Wait(1);
+        return game.Send("release").Wait(0.2);
+    }
+
+    [Fact]
+    public void ThrowSpendsARingAndAMissResetsTheRing()
+    {
+        using var game = Throw(Game.Returning().Round());
+        Assert.Equal(9, (int)game.Api("api/getUserInfo")["data"]["tili"]);
+        game.Screen("MoneyUiView/ring_text: 9/10");
+        game.Until("未套中");
+        game.Wait(3);
+        Assert.True(game.Active("right"));
+        string position = game.Send("tap PlayerControl get_localPosition").Until("get_localPosition = (");
+        Assert.Contains("(0.00, 2.79, -11.29)", position);
+    }
+
+    [Fact]
+    public void CatchingANewItemOpensItsRewardAndTellsTheServer()
+    {
+        using var game = Throw(Game.Returning().Round());
+        game.Send("tap ItemCollision OnTriggerStay item_Box/18/0").Until("误差距离");
+        game.Until("RewardView-----打开的弹窗");
+        Assert.Equal(1, game.Api("Qwbtl/getHandbookConfig")["data"].Sum(g => (int)g["count"]));
+        Assert.Contains(game.Api("api/getDayTaskList", "&task_type=day_list")["data"], t => (string)t["type"] == "pass_level" && (int)t["pass_count"] == 1);
+        Assert.True(game.Active("RewardView"));
+    }
+
+    [Fact]
+    public void RewardedVideoAddsRingsUnlessFull()
+    {
+        using var game = Game.Returning();
+        game.Send("tap MainUiView AddRing").Screen("TipText: 套圈满满，快去套吧！");
+        Throw(game.Round()).Screen("MoneyUiView/ring_text: 9/10");
+        game.Send("tap MainUiView AddRing").Screen("MoneyUiView/ring_text: 19/10");
+        Assert.Equal(19, (int)game.Api("api/getUserInfo")["data"]["tili"]);
+    }
+
+    [Fact]
+    public void SoundSwitchIsRemembered()
+    {
+        using var game = new Game().StartMain();
+        game.Send("tap MainUiView ChangeAudio").Send("tap audioSource_audio get_isPlaying").Until("= False");
+        game.Stop();
+        game.StartMain().Send("tap audioSource_audio get_isPlaying").Until("= False");
     }
 }
