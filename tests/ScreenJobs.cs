@@ -120,7 +120,7 @@ public class ScreenJobs
     }
 
     [Fact]
-    public void AndroidCallsBindWeChatReportAdsAndShowAToast()
+    public void AndroidCallsBindTheAccountReportAdsAndShowAToast()
     {
         using var game = Game.Returning();
         game.Send("tap AndroidCallUnityMethod bindWXSuccess {\"openid\":\"w\",\"name\":\"n\",\"country\":\"CN\",\"iconurl\":\"u\"}").Screen("TipText: 绑定微信成功");
