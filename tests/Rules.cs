@@ -5,9 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -50,42 +48,27 @@ public class RulesInProcess
     [Fact]
     public void ServerRefusesUnboundOrOverdrawnWithdrawalsSecondClaimsAndRingsNotHeld()
     {
-        int port = FreePort();
-        var server = new GameServer(port);
-        server.Start();
-        try
+        using var game = new Game();   // the server alone, on a free port; no host
+        var http = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + game.Port + "/") };
+        JObject Call(string path, string query) => JObject.Parse(http.GetStringAsync(path + "?type=android&gid=56&" + query).Result);
+        string token = "token=" + Call("userapp/getwxToken", "device=rules&game=qwbtl")["userinfo"]["token"];
+        void Refused(JObject answer)
         {
-            var http = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + port + "/") };
-            JObject Call(string path, string query) => JObject.Parse(http.GetStringAsync(path + "?type=android&gid=56&" + query).Result);
-            string token = "token=" + Call("userapp/getwxToken", "device=rules&game=qwbtl")["userinfo"]["token"];
-            void Refused(JObject answer)
-            {
-                Assert.NotEqual(1, (int)answer["code"]);
-                Assert.False(string.IsNullOrEmpty((string)answer["msg"]), answer.ToString());
-            }
-
-            Call("qwbtl/coinExchangeRed", token + "&coin=3000");
-            Refused(Call("gameapi/withdrawalForWx", token + "&money=0.3"));
-            Call("gameapi/bindOpenid", token + "&openid=o1");
-            Refused(Call("gameapi/withdrawalForWx", token + "&money=0.5"));
-            Assert.Equal(0.3m, (decimal)Call("gameapi/getRedBalance", token)["data"]["money"]);
-
-            Assert.Equal(1, (int)Call("api/getTaskReward", token + "&taskId=1")["code"]);
-            Refused(Call("api/getTaskReward", token + "&taskId=1"));
-
-            Refused(Call("api/updateUserInfo", token + "&key=tili&updateType=2&value=11"));
-            Assert.Equal(10, (int)Call("api/getUserInfo", token)["data"]["tili"]);
+            Assert.NotEqual(1, (int)answer["code"]);
+            Assert.False(string.IsNullOrEmpty((string)answer["msg"]), answer.ToString());
         }
-        finally { server.Stop(); }
-    }
 
-    internal static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
+        Call("qwbtl/coinExchangeRed", token + "&coin=3000");
+        Refused(Call("gameapi/withdrawalForWx", token + "&money=0.3"));
+        Call("gameapi/bindOpenid", token + "&openid=o1");
+        Refused(Call("gameapi/withdrawalForWx", token + "&money=0.5"));
+        Assert.Equal(0.3m, (decimal)Call("gameapi/getRedBalance", token)["data"]["money"]);
+
+        Assert.Equal(1, (int)Call("api/getTaskReward", token + "&taskId=1")["code"]);
+        Refused(Call("api/getTaskReward", token + "&taskId=1"));
+
+        Refused(Call("api/updateUserInfo", token + "&key=tili&updateType=2&value=11"));
+        Assert.Equal(10, (int)Call("api/getUserInfo", token)["data"]["tili"]);
     }
 }
 
