@@ -42,6 +42,7 @@ public class CameraFollow : MonoBehaviour
         // The offset is taken once, so player must be assigned and both objects placed before
         // Start.
         offestPositiion = transform.position - player.position;//获取位置差，保证恒定值  
+        last_camera_pos = transform.position;//投掷结束后相机回到的位置
     }
 
     //相机总是在物体边

@@ -89,21 +89,28 @@ public class PlayJobs
     /// <summary>Holds the ring to charge and lets go: a ring is thrown.</summary>
     static Game Throw(Game game)
     {
-        game.Send("press start_pos").Wait(1);
+        game.Send("press PlayerControl").Wait(1);
         return game.Send("release").Wait(0.2);
     }
 
     [Fact]
-    public void ThrowSpendsARingAndAMissResetsTheRing()
+    public void ThrowSpendsARingAndAMissResetsTheRingAndTheCamera()
     {
-        using var game = Throw(Game.Returning().Round());
-        Assert.Equal(9, (int)game.Api("api/getUserInfo")["data"]["tili"]);
-        game.Screen("MoneyUiView/ring_text: 9/10");
-        game.Until("未套中");
-        game.Wait(3);
-        Assert.True(game.Active("right"));
-        string position = game.Send("tap PlayerControl get_localPosition").Until("get_localPosition = (");
-        Assert.Contains("(0.00, 2.79, -11.29)", position);
+        using var game = Game.Returning().Round();
+        for (int rings = 9; rings >= 8; rings--)
+        {
+            Throw(game).Screen("MoneyUiView/ring_text: " + rings + "/10");
+            Assert.Equal(rings, (int)game.Api("api/getUserInfo")["data"]["tili"]);
+            game.Until("未套中");
+            game.Wait(3);
+            Assert.True(game.Active("right"));
+            Assert.Contains("(0.00, 2.79, -11.29)", game.Send("tap PlayerControl get_localPosition").Until("get_localPosition = ("));
+            // End eases the camera back over 1.5 s, to within a few hundredths of the way.
+            string camera = game.Send("tap CameraFollow get_position").Until("get_position = (");
+            float[] xyz = camera.Split('(')[1].TrimEnd(')').Split(", ").Select(float.Parse).ToArray();
+            var start = Contants.CAMERA_INIT_POS;
+            Assert.True(System.Math.Abs(xyz[0] - start.x) + System.Math.Abs(xyz[1] - start.y) + System.Math.Abs(xyz[2] - start.z) < 1, camera);
+        }
     }
 
     [Fact]
