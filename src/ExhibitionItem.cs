@@ -80,6 +80,7 @@ public class ExhibitionItem : MonoBehaviour {
         }
         else
         {
+            isRed = false;
             reward_red.transform.DOPause();
             reward_red.SetActive(false);
         }

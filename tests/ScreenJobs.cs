@@ -63,6 +63,13 @@ public class ScreenJobs
         game.Send("tap ExhibitionView/content/0/0 BtnClick").Until("RedPackView-----打开的弹窗");
         game.Until("11open_type");
         Assert.False(game.Active("ExhibitionView"));
+        game.Send("tap RedPackView OpenClick").Screen("GetRedView/money_lab: ");
+        game.Send("tap GetRedView BtnClick").Wait(0.5);
+        string balance = (string)game.Api("Gameapi/getRedBalance")["data"]["money"];
+        game.Send("tap ExhibitionView/content/0/0 BtnClick").Wait(1);   // claimed: opens nothing
+        Assert.False(game.Saw("RedPackView-----打开的弹窗"));
+        Assert.True(game.Active("ExhibitionView"));
+        Assert.Equal(balance, (string)game.Api("Gameapi/getRedBalance")["data"]["money"]);
     }
 
     [Fact]
