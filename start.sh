@@ -4,7 +4,9 @@
 # GAME_SERVER_URL, and runs the host in the foreground with this terminal's input, e.g.
 #   ./start.sh            (then type: screen, tap MainUiView OpenWinSign, ..., quit)
 #   ./start.sh Main       (start from another scene; InitializeOnLoad sends it to Loading)
-# The server stops when the host ends. Its log goes to standard error.
+# The server stops when the host ends. Its log goes to standard error. The player is kept between
+# starts: PlayerPrefs in PLAYERPREFS_FILE (default playerprefs.json here) and the server's users in
+# GAME_SERVER_FILE (default gameserver.json here); delete both files for a new player.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -20,7 +22,7 @@ in_use() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 port=${GAME_SERVER_PORT:-5123}
 while in_use "$port"; do port=$((port + 1)); done
 
-dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" >&2 &
+dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" "${GAME_SERVER_FILE:-$PWD/gameserver.json}" >&2 &
 server=$!
 trap 'kill "$server" 2>/dev/null; wait "$server" 2>/dev/null || true' EXIT
 
@@ -32,11 +34,5 @@ for _ in $(seq 150); do
 done
 
 export GAME_SERVER_URL="http://127.0.0.1:$port/"
-# The server keeps its users in memory only, so by default each start is a new player with
-# PlayerPrefs of its own; set PLAYERPREFS_FILE to keep them across starts of one server.
-if [ -z "${PLAYERPREFS_FILE:-}" ]; then
-    prefs=$(mktemp -d)
-    export PLAYERPREFS_FILE="$prefs/playerprefs.json"
-    trap 'kill "$server" 2>/dev/null; wait "$server" 2>/dev/null || true; rm -rf "$prefs"' EXIT
-fi
+export PLAYERPREFS_FILE="${PLAYERPREFS_FILE:-$PWD/playerprefs.json}"
 dotnet host/bin/Debug/net10.0/Host.dll "$@"

@@ -33,6 +33,7 @@ namespace UnityEngine
             // UI objects (RectTransform) sit in screen pixels already, as on an overlay canvas.
             Input.position = t is RectTransform || cam == null ? t.position : cam.WorldToScreenPoint(t.position);
             Input.held = true;
+            Input.up = false;
             Engine.pressed = target;
         }
 
