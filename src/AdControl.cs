@@ -139,7 +139,8 @@ public class AdControl
     public void getAdState(int state,int adtype)
     {
         // Any nonzero state counts as complete. On an incomplete view the flag is cleared, but the
-        // callback is not invoked.
+        // callback is not invoked. The callback gets the type stored by the request, since Android
+        // reports none.
         bool isover = state == 0 ? false : true;
         Debug.Log("视频回调：" + isover);
         adFlig = true;
@@ -148,7 +149,7 @@ public class AdControl
             // A completed video also advances the daily "ad" task before the caller's callback
             // runs.
             Statistics.Instace.saveDayStatic(Contants.task_ad, 1);
-            callback?.Invoke(isover,adtype);
+            callback?.Invoke(isover,this.adtype);
         }
     }
 

@@ -50,7 +50,8 @@ public class AndroidCallUnityMethod : MonoBehaviour {
     /// <param name="state"></param>
     public void getAdstate(string state)
     {
-        // state must be an integer string, or int.Parse throws. The ad type passed on is always 0.
+        // state must be an integer string, or int.Parse throws. The ad type passed on is always 0;
+        // AdControl answers with the type that was requested.
         AdControl.Instance.getAdState(int.Parse(state), 0);
     }
 }

@@ -39,7 +39,7 @@ public class Contants
     public static string task_ad = "ad";
     public static string task_get_new = "red_challenge";
     public static string task_get_five = "pass_level";
-    public static string task_login = "ad";
+    public static string task_login = "login";
 
 
     /// <summary>

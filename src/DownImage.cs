@@ -27,5 +27,6 @@ public class DownImage : MonoBehaviour {
             //引用Image
             GetComponent<RawImage>().texture = www.texture;
         }
+        www.Dispose();
     }
 }

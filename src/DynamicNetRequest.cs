@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using Newtonsoft.Json.Linq;
 
 /// <summary>
@@ -230,7 +231,7 @@ public class DynamicNetRequest
     //提现签到
     public void WithdrawalSignNew(float money, Action<bool, JObject> callback = null)
     {
-        // The amount goes out as the text of the float. Result handling matches DoSgin.
+        // The amount goes out as the text of the float, with a point whatever the device's locale. Result handling matches DoSgin.
         string url = NetModel.Instance.Serverurl + "api/withdrawalSignNew";
         string token = NetModel.Instance.Token;
         string os_type = NetModel.Instance.OsType;
@@ -240,7 +241,7 @@ public class DynamicNetRequest
                     {"token",token },
                     {"type",os_type },
                     {"gid",gid.ToString() },
-                    {"money",money.ToString() }
+                    {"money",money.ToString(CultureInfo.InvariantCulture) }
                 };
 
         MyUnityWebRequest.Instance.myGet(url, _params, (bool isOver, string data) =>
@@ -368,7 +369,7 @@ public class DynamicNetRequest
                     {"token",token },
                     {"type",os_type },
                     {"gid",gid.ToString() },
-                    {"value",value.ToString() },
+                    {"value",value.ToString(CultureInfo.InvariantCulture) },
                     {"key",key.ToString() },
                     {"updateType",updateType.ToString() }
                 };
@@ -551,7 +552,7 @@ public class DynamicNetRequest
     //微信提现
     public void withdrawalForWx(float money, Action<bool, string> callback = null)
     {
-        // The amount is sent as the text of the float. The callback receives the raw body on
+        // The amount is sent as the text of the float, with a point whatever the device's locale. The callback receives the raw body on
         // either outcome.
         string url = NetModel.Instance.Serverurl + "Gameapi/withdrawalForWx";
         string token = NetModel.Instance.Token;
@@ -562,7 +563,7 @@ public class DynamicNetRequest
                     {"token",token },
                     {"type",os_type },
                     {"gid",gid.ToString() },
-                    {"money",money.ToString() }
+                    {"money",money.ToString(CultureInfo.InvariantCulture) }
                 };
         MyUnityWebRequest.Instance.myGet(url, _params, (bool isOver, string data) =>
         {

@@ -74,8 +74,12 @@ public class ExhibitionItem : MonoBehaviour {
         // it.
         if (red_status == 0)
         {
+            // A cell drawn again while its pulse runs keeps that one pulse.
+            if (!isRed)
+            {
+                RedItemAction();
+            }
             isRed = true;
-            RedItemAction();
             reward_red.SetActive(true);
         }
         else

@@ -53,7 +53,7 @@ public class ExhibitionView : BasePop
         {
             left_btn.interactable = false;
         }
-        else if (page_index == page_count)
+        if (page_index == page_count)
         {
             right_btn.interactable = false;
         }
@@ -95,7 +95,7 @@ public class ExhibitionView : BasePop
         Debug.Log("------数据长度" + data.Count);
         int window_count = (int)Math.Ceiling(data.Count / (double)9);
         int child_len = window_count > content.transform.childCount ? window_count : content.transform.childCount;
-        page_count = child_len;
+        page_count = window_count;
         Debug.Log(page_count + "---图鉴一共页数");
         for (int i = 0; i < child_len; i++)
         {
@@ -123,7 +123,7 @@ public class ExhibitionView : BasePop
     }
     /// <summary>
     /// Page i shows entries i*9 up to the end of the data, e.g. page 2 of 20 goods holds indices 18
-    /// and 19.
+    /// and 19. Each cell gets its entry's index in the unfiltered goods_data.Data.
     /// </summary>
     void InitGoods(int i)
     {
@@ -136,13 +136,13 @@ public class ExhibitionView : BasePop
                 //超过的就预制一个
                 GameObject item_go = Instantiate(goods_item, content.transform.GetChild(i).transform);
                 item_go.SetActive(true);
-                item_go.GetComponent<ExhibitionItem>().Init(j);
+                item_go.GetComponent<ExhibitionItem>().Init(GameData.Instance.goods_data.Data.IndexOf(data[j]));
             }
             else
             {
                 GameObject item_go = content.transform.GetChild(i).GetChild(j - start).gameObject;
                 item_go.SetActive(true);
-                item_go.GetComponent<ExhibitionItem>().Init(j);
+                item_go.GetComponent<ExhibitionItem>().Init(GameData.Instance.goods_data.Data.IndexOf(data[j]));
             }
         }
     }

@@ -129,8 +129,9 @@ public class MainUiView : MonoBehaviour
             //开始放引导球
             if (isFirstGame)
             {
-                // MoveGuide reschedules itself with no exit, so each further call adds another
-                // launching loop; the other branch only re-shows the box.
+                // MoveGuide reschedules itself with no exit, so it is started on the first game
+                // only; later games only re-show the box.
+                isFirstGame = false;
                 ShowOrHideSphereGuide(true);
                 MoveGuide();
             }

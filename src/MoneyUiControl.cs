@@ -42,8 +42,8 @@ public class MoneyUiControl
     /// <param name="count"></param>
     public void AddCoin(int count)
     {
-        // Gap is zero here. Both counters change only in callbacks, so a call made before the
-        // previous reply sees the old gap.
+        // Gap is zero here. A gap counts as sent (net_coin) when its request goes out and is put
+        // back if refused, so a call made before the previous reply does not send it again.
         if (local_coin == net_coin)
         {
             // 10000 coins make 1 money, e.g. 2500 coins add 0.25. Money rises at once, whatever
@@ -58,7 +58,7 @@ public class MoneyUiControl
                  if (result)
                  {
                      local_coin += count;
-                     net_coin = local_coin;
+                     net_coin += count;
                  }
                  else
                  {
@@ -76,15 +76,18 @@ public class MoneyUiControl
             // 3500.
             if (local_coin - net_coin <= 10000)//具体去看文档中的说明
             {
-                DynamicNetRequest.Instance.CoinExchangeRed(count + (local_coin - net_coin), (result => {
+                int gap = local_coin - net_coin;
+                net_coin = local_coin;
+                DynamicNetRequest.Instance.CoinExchangeRed(count + gap, (result => {
                     if (result)
                     {
                         local_coin += count;
-                        net_coin = local_coin;
+                        net_coin += count;
                     }
                     else
                     {
                         local_coin += count;//保存好这个值之后，后续要将这个总值取出来，一并进行提交。
+                        net_coin -= gap;
                     }
                 }));
             }
@@ -92,15 +95,16 @@ public class MoneyUiControl
             {
                 // Above 10000 only 10000 is sent and count stays pending, e.g. gap 15000 plus 500
                 // leaves 5500 after success.
+                net_coin += 10000;
                 DynamicNetRequest.Instance.CoinExchangeRed(10000, (result => {
                     if (result)
                     {
                         local_coin += count;
-                        net_coin += 10000;
                     }
                     else
                     {
                         local_coin += count;//保存好这个值之后，后续要将这个总值取出来，一并进行提交。
+                        net_coin -= 10000;
                     }
                 }));
             }

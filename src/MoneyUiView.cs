@@ -203,7 +203,7 @@ public class MoneyUiView : MonoBehaviour
     /// </summary>
     private Vector3 JumpPosition(int count,int i) 
     {
-        int range = Random.Range(0, 1);
+        float range = Random.Range(0f, 1f);
         double angle = (System.Math.PI / (2 * count)) * (i * 36);
         float ratio = Mathf.Floor(range * 50);
         return new Vector3((float)System.Math.Cos(angle) * (120+ ratio), (float)System.Math.Sin(angle) * (120+ ratio), 0);

@@ -26,7 +26,7 @@ public class MoreGameView : BasePop
     public override void Init(System.Action<bool>[] callbackArr = null, object[] args = null, string pagername = null)
     {
         gamelist = GameData.Instance.more_game.Data.List;
-        Debug.Log("app推广游戏列表: "+gamelist[0]);
+        Debug.Log("app推广游戏列表: "+(gamelist.Count > 0 ? gamelist[0] : null));
         length = gamelist.Count;
         initUI();
         AdControl.Instance.showInfomationFlow();

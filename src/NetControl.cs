@@ -159,14 +159,6 @@ public class NetControl
     private void GetUserInfo(bool myBool=false)
     {
         Debug.Log("GetUserInfo---1");
-        // Only the first call starts the balance request, which runs alongside the user info
-        // request. Retries of GetUserInfo do not start it again.
-        if (systhone)
-        {
-            systhone = false;
-            Debug.Log("GetUserInfo---2");
-            GetRedBalance();
-        }
         string url = NetModel.Instance.Serverurl + "api/getUserInfo";
         string token = NetModel.Instance.Token;
         string type = NetModel.Instance.OsType;
@@ -189,14 +181,23 @@ public class NetControl
                     {
                         GameData.Instance.user_data = JsonConvert.DeserializeObject<UserData>(data);
                         Debug.Log(true + "-----获取用户数据信息" + data);
+                        // Only the first success starts the balance request, whose reply writes
+                        // into user_data, so it must come after this one.
+                        if (systhone)
+                        {
+                            systhone = false;
+                            Debug.Log("GetUserInfo---2");
+                            GetRedBalance();
+                        }
                         LoadingProgress();
                         GetHandbookConfig();
                     }
                     else
                     {
-                        // Any code other than 1 re-sends at once and logs a stat event each time,
-                        // so loading advances only after the server returns code 1.
-                        GetUserInfo(true);
+                        // Any code other than 1 (a saved token that has expired, say) logs in by
+                        // device again and logs a stat event each time, so loading advances only
+                        // after the server returns code 1.
+                        AppgetDevice();
                         AdControl.Instance.saveAppStaticCum(GameData.Instance.YouMeng_25624);
                         Debug.Log("请求出错--GetUserInfo" + jobject["msg"].ToString());
                     }

@@ -216,18 +216,21 @@ public class PlayerControl : MonoBehaviour
                 return;
             }
 
-            // Reached on every frame the button is held with no Tili left. A completed ad adds 10
-            // rings and no throw is charged.
+            // Reached on every frame the button is held with no Tili left; the ad is asked for on
+            // the press's first frame only. A completed ad adds 10 rings and no throw is charged.
             if (GameData.Instance.user_data.Data.Tili <= 0)
             {
                 //开启视频广告，试图获取金币
-                AdControl.Instance.playRewardedVideoAd(0, (isOver, adid) =>
+                if (Input.GetMouseButtonDown(0))
                 {
-                    if (isOver)
+                    AdControl.Instance.playRewardedVideoAd(0, (isOver, adid) =>
                     {
-                        MoneyUiControl.Instance.AddRing(10);
-                    }
-                });
+                        if (isOver)
+                        {
+                            MoneyUiControl.Instance.AddRing(10);
+                        }
+                    });
+                }
                 return;
             }
 

@@ -302,14 +302,15 @@ public class RMBView : BasePop
             return;
         }
 
-        // The amount is captured before the ad starts, so the sign request uses the amount
-        // selected at that moment.
+        // The amount and its slot are captured before the ad starts, so the sign request and its
+        // result use the amount selected at that moment.
+        int index = choose_index;
         float tixian_money = tixian_arr[choose_index];
         AdControl.Instance.playRewardedVideoAd(1, (bool isOver, int adid) =>
         {
             if (isOver)
             {
-                SignCallBack(choose_index, tixian_money);
+                SignCallBack(index, tixian_money);
             }
         });
     }
@@ -320,10 +321,10 @@ public class RMBView : BasePop
         {
             if (result)
             {
-                // The server's day count replaces the local one. Incrementing Status disables the
-                // sign button, and ChooseClick redraws both boxes.
-                GameData.Instance.tixiansign_data.Data[choose_index].Day = int.Parse(data["data"]["day"].ToString());
-                GameData.Instance.tixiansign_data.Data[choose_index].Status += 1;
+                // The server's day count replaces the local one of the signed slot. Incrementing
+                // Status disables its sign button, and ChooseClick redraws both boxes.
+                GameData.Instance.tixiansign_data.Data[index].Day = int.Parse(data["data"]["day"].ToString());
+                GameData.Instance.tixiansign_data.Data[index].Status += 1;
                 ChooseClick(choose_index);
             }
         });

@@ -19,6 +19,8 @@ public sealed class Game : IDisposable
     static readonly HttpClient http = new HttpClient();
     public readonly int Port;
     public readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+    /// <summary>The device's locale (LC_ALL) for the next Start; null keeps this machine's.</summary>
+    public string Locale;
     readonly GameServer server;
     readonly List<string> lines = new List<string>();
     Process host;
@@ -43,6 +45,7 @@ public sealed class Game : IDisposable
         };
         info.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:" + Port + "/";
         info.Environment["PLAYERPREFS_FILE"] = Prefs;
+        if (Locale != null) info.Environment["LC_ALL"] = Locale;
         host = Process.Start(info);
         host.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
         host.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };

@@ -16,6 +16,11 @@ public class StartJobs
         game.Until("添加埋点：25623");              // Load.Start: InitializeOnLoad went back to Loading
         game.Screen("MoneyUiView/ring_text: 10/10");
         Assert.False(game.Saw("Android device:"));  // the saved login, no device login
+
+        game.Stop();                                 // a saved token that has expired: device login again
+        File.WriteAllText(game.Prefs, File.ReadAllText(game.Prefs).Replace(game.Token, "expired"));
+        game.StartMain();
+        Assert.True(game.Saw("Android device:"));
     }
 
     [Fact]
@@ -71,7 +76,11 @@ public class StartJobs
         game.Send("tap MainUiView ReturnGame").Wait(1.2);
         Assert.True(game.Active("music_btn"));
         Assert.False(game.Active("return_btn"));
-        game.Round();
+        game.Round().Wait(2.5);
+        // The second round launches guide spheres as the first did: one every 0.25 s, each 2 s aloft.
+        int Count(string tap, string result) => int.Parse(game.Send(tap).Until(result).Split('=')[1]);
+        int flying = Count("tap guide_box get_childCount", "get_childCount = ") - Count("tap ObjectPoolModel Size guide_sphere", "Size = ");
+        Assert.InRange(flying, 1, 12);
     }
 
     [Fact]
@@ -132,6 +141,11 @@ public class PlayJobs
         Throw(game.Round()).Screen("MoneyUiView/ring_text: 9/10");
         game.Send("tap MainUiView AddRing").Screen("MoneyUiView/ring_text: 19/10");
         Assert.Equal(19, (int)game.Api("api/getUserInfo")["data"]["tili"]);
+
+        game.Send("tap MoneyUiControl SpendRing 19").Wait(6);   // no rings left, the missed ring back
+        game.Send("press PlayerControl").Screen("MoneyUiView/ring_text: 10/10");
+        game.Wait(0.5);
+        Assert.Equal(10, (int)game.Api("api/getUserInfo")["data"]["tili"]);   // one video for the whole press
     }
 
     [Fact]

@@ -105,7 +105,7 @@ public class RulesOnTheEngine
 public class RulesInTheGame
 {
     [Fact]
-    public void AddCoinSendsAPendingGapUpTo10000WithTheNextCallAndAbove10000Only10000()
+    public void AddCoinSendsAPendingGapOnceUpTo10000WithTheNextCallAndAbove10000Only10000()
     {
         using var game = new Game().StartMain();
         game.Send("tap NetModel get_Token");
@@ -127,6 +127,11 @@ public class RulesInTheGame
         game.Send("tap MoneyUiControl AddCoin 100");
         game.Until("\"coin\": 2600");
         Assert.Equal(16100, (int)game.Api("gameapi/getRedBalance")["data"]["game_coin"]);
+        Refused(3000);
+        game.Send("tap MoneyUiControl AddCoin 500\ntap MoneyUiControl AddCoin 500");   // the second before the first reply
+        game.Until("\"coin\": 500");
+        game.Wait(0.5);
+        Assert.Equal(20100, (int)game.Api("gameapi/getRedBalance")["data"]["game_coin"]);
     }
 
     [Fact]

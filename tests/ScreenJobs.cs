@@ -88,12 +88,17 @@ public class ScreenJobs
     [Fact]
     public void WithdrawalAsksToBindThenPaysAfterTheSignInAndLogsIt()
     {
-        using var game = Returning(g => { for (int id = 1; id <= 10; id++) g.Api("qwbtl/updateMapCount", "&mapid=" + id + "&count=1"); });
+        using var game = Returning(g =>
+        {
+            for (int id = 1; id <= 10; id++) g.Api("qwbtl/updateMapCount", "&mapid=" + id + "&count=1");
+            g.Locale = "de_DE.UTF-8";   // the player's device writes 0,3
+        });
         Open(game, "OpenWinTixian", "RMBView");
         game.Send("tap RMBView TiXianClick").Wait(0.3);
         Assert.True(game.Active("winBindWX"));
         game.Send("tap AndroidCallUnityMethod bindWXSuccess {\"openid\":\"w\",\"name\":\"n\",\"country\":\"CN\",\"iconurl\":\"u\"}").Screen("TipText: 绑定微信成功");
-        game.Send("tap RMBView SignClick").Screen("tj_sign_prog_lab: 1/1");
+        game.Send("tap RMBView SignClick\ntap RMBView ChooseClick2");   // another amount chosen before the reply
+        game.Send("tap RMBView ChooseClick1").Screen("tj_sign_prog_lab: 1/1");
         game.Send("tap RMBView TiXianClick").Screen("TipText: 提现申请已提交");
         Assert.Equal(6.36m, (decimal)game.Api("gameapi/getRedBalance")["data"]["money"]);
         game.Send("tap RMBView openWinLog").Screen("winLog/logBox/logItem1", "金额  0.3");

@@ -32,7 +32,7 @@ namespace UnityEngine
             Camera cam = Camera.main;
             // UI objects (RectTransform) sit in screen pixels already, as on an overlay canvas.
             Input.position = t is RectTransform || cam == null ? t.position : cam.WorldToScreenPoint(t.position);
-            Input.held = true;
+            Input.held = Input.down = true;
             Input.up = false;
             Engine.pressed = target;
         }
@@ -71,7 +71,7 @@ namespace UnityEngine
             completions.Clear();
             pendingLoad = null; pressed = null; frame = 0; fixedTime = 0;
             Time.time = 0; Time.deltaTime = 0;
-            Input.held = Input.up = false;
+            Input.held = Input.up = Input.down = false;
         }
 
         internal static void Frame(float dt)
@@ -133,7 +133,7 @@ namespace UnityEngine
             Object[] dying = pendingDestroy.ToArray();
             pendingDestroy.Clear();
             foreach (Object o in dying) DestroyNow(o);
-            Input.up = false;
+            Input.up = Input.down = false;
         }
 
         internal static void Run(Action a)

@@ -113,7 +113,7 @@ namespace UnityEngine
 {
     using UnityEngine.Networking;
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly string url;
         byte[] data = new byte[0];
@@ -139,6 +139,9 @@ namespace UnityEngine
                 return new Texture2D(w, h) { name = url };
             }
         }
+
+        /// <summary>Lets go of the downloaded bytes.</summary>
+        public void Dispose() => data = new byte[0];
     }
 
     public static class PlayerPrefs
@@ -209,11 +212,12 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static bool held, up;
+        internal static bool held, up, down;
         internal static Vector3 position;
 
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
+        public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static Vector3 mousePosition => position;
         public static int touchCount => held ? 1 : 0;
         public static Touch GetTouch(int index) => new Touch();
