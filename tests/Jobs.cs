@@ -1,4 +1,4 @@
-// One test for each job of the plan, run as a player runs the game: the host's scenes in their own
+// The game's start and play, run as a player runs the game: the host's scenes in their own
 // process, the server stand-in on a loopback port, typed commands.
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Rule tests: the rules the jobs rest on. Pure rules run in this process on their own instances;
+// Rule tests: the rules the game rests on. Pure rules run in this process on their own instances;
 // the engine's statics are touched by one class only (collection "engine"); rules that need the
 // game and its server run in a fresh host process per test (Game).
 using System;

@@ -1,5 +1,5 @@
-// One test for each of jobs 11 to 20 of the plan: the windows of the main screen and the calls
-// that come from outside it, run as a player runs the game.
+// The windows of the main screen and the calls that come from outside it, run as a player runs
+// the game.
 using System;
 using System.IO;
 using System.Linq;
