@@ -48,8 +48,8 @@ public class MoneyUiControl
         {
             // 10000 coins make 1 money, e.g. 2500 coins add 0.25. Money rises at once, whatever
             // the server replies.
-            float count1 = float.Parse((count / 10000f).ToString());
-            GameData.Instance.redbalance_data.Data.Money += count1;
+            float money = float.Parse((count / 10000f).ToString());
+            GameData.Instance.redbalance_data.Data.Money += money;
 
             DynamicNetRequest.Instance.CoinExchangeRed(count, (result =>
              {
@@ -68,8 +68,8 @@ public class MoneyUiControl
         }
         else
         {
-            float count1 = count / 10000f;
-            GameData.Instance.redbalance_data.Data.Money += count1;
+            float money = count / 10000f;
+            GameData.Instance.redbalance_data.Data.Money += money;
 
 
             // A gap up to 10000 is sent together with count, e.g. gap 3000 and count 500 send

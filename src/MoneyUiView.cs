@@ -188,11 +188,11 @@ public class MoneyUiView : MonoBehaviour
 
         // 1.先做位置变化
         Vector3 jump_target = JumpPosition(5, i)+ targetPos;
-        Sequence A_sequence = DOTween.Sequence();
-        A_sequence.Append(coin.transform.DOLocalJump(jump_target, 100, 1, 0.5f));
-        A_sequence.AppendInterval(0.3f);
-        A_sequence.Append(coin.transform.DOLocalMove(to_target_postion, 1f).SetEase(Ease.OutQuart));
-        A_sequence.AppendCallback(() =>
+        Sequence sequence = DOTween.Sequence();
+        sequence.Append(coin.transform.DOLocalJump(jump_target, 100, 1, 0.5f));
+        sequence.AppendInterval(0.3f);
+        sequence.Append(coin.transform.DOLocalMove(to_target_postion, 1f).SetEase(Ease.OutQuart));
+        sequence.AppendCallback(() =>
         {
             AudioController.Instance.PlayMusicByName(AudioTags.Coin);
             ObjectPoolController.Put(coin, "coin");

@@ -155,8 +155,8 @@ public class NetControl
     /// <summary>
     /// 根据token码对应服务器第二步授权登录获取用户信息
     /// </summary>
-    /// <param name="myBool"></param>
-    private void GetUserInfo(bool myBool=false)
+    /// <param name="isLogin"></param>
+    private void GetUserInfo(bool isLogin=false)
     {
         Debug.Log("GetUserInfo---1");
         string url = NetModel.Instance.Serverurl + "api/getUserInfo";
@@ -170,7 +170,7 @@ public class NetControl
         // When true, a GET is sent; on success it counts toward loading and then loads the
         // handbook config. When false, a POST is sent; its result is stored without checking code
         // and is not counted.
-        if (myBool)
+        if (isLogin)
         {
             MyUnityWebRequest.Instance.myGet(url, paramList, (bool isOver, string data) =>
             {
@@ -183,9 +183,9 @@ public class NetControl
                         Debug.Log(true + "-----获取用户数据信息" + data);
                         // Only the first success starts the balance request, whose reply writes
                         // into user_data, so it must come after this one.
-                        if (systhone)
+                        if (isFirstUserInfo)
                         {
-                            systhone = false;
+                            isFirstUserInfo = false;
                             Debug.Log("GetUserInfo---2");
                             GetRedBalance();
                         }
@@ -493,8 +493,8 @@ public class NetControl
                 // keep their previous values.
                 if (int.Parse(jobject["code"].ToString()) == 1)
                 {
-                    JToken jBindType = jobject["data"];
-                    Debug.Log("bindType:"+ jBindType["bindType"]);
+                    JToken jData = jobject["data"];
+                    Debug.Log("bindType:"+ jData["bindType"]);
                     Debug.Log(true + "-----获取微信绑定配置信息"+ jobject["data"] + (int.Parse(jobject["data"]["isBind"].ToString())!=0)+ (jobject["data"]["bindType"].ToString().Length>0));
                     // Any non-zero isBind counts as bound.
                     GameData.Instance.isBind = int.Parse(jobject["data"]["isBind"].ToString()) != 0 ? true : false;
@@ -549,5 +549,5 @@ public class NetControl
     /// <summary>
     /// Starts true so that only the first GetUserInfo call fetches the balance.
     /// </summary>
-    private bool systhone = true;    
+    private bool isFirstUserInfo = true;    
 }

@@ -180,12 +180,12 @@ public class RMBView : BasePop
         {
             // tixian_config is keyed by the exact float amount, and a missing amount throws. The
             // sign box appears only once the unlock target is met.
-            tixianStruct temp = GameData.Instance.tixian_config[money];
-            bool tongguan = InitLevelBox(temp.count);
+            tixianStruct condition = GameData.Instance.tixian_config[money];
+            bool tongguan = InitLevelBox(condition.count);
 
             if (tongguan)
             {
-                InitSignBox(temp.sign_day);
+                InitSignBox(condition.sign_day);
             }
         }
     }

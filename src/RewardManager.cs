@@ -101,7 +101,7 @@ public class RewardManager : MonoBehaviour
 
                 //剩余物体进行判断，为了产出红包，套中登录，未套中登录作为概率存在
 
-                GameObject index;
+                GameObject prefab;
                 // 55 times in 100 an uncaught prize is preferred, with caught ones as the
                 // fallback. An empty three_get forces this branch. At least one of the two lists
                 // must hold a prefab.
@@ -109,21 +109,21 @@ public class RewardManager : MonoBehaviour
                 {
                     if (three_no.Count > 0)
                     {
-                        index = three_no[UnityEngine.Random.Range(0, three_no.Count)];
+                        prefab = three_no[UnityEngine.Random.Range(0, three_no.Count)];
                     }
                     else
                     {
-                        index = three_get[UnityEngine.Random.Range(0, three_get.Count)];
+                        prefab = three_get[UnityEngine.Random.Range(0, three_get.Count)];
                     }
                 }
                 else
                 {
-                    index = three_get[UnityEngine.Random.Range(0, three_get.Count)];
+                    prefab = three_get[UnityEngine.Random.Range(0, three_get.Count)];
                 }
 
-                var reward = Instantiate(index, Get_Item.transform);
+                var reward = Instantiate(prefab, Get_Item.transform);
                 RewardItem reward_item = reward.GetComponent<RewardItem>();
-                reward_item.Init(index.name, Reward_State.Second, true);
+                reward_item.Init(prefab.name, Reward_State.Second, true);
                 reward_list.Add(reward);
             }
             else if (i < 23)
@@ -224,29 +224,29 @@ public class RewardManager : MonoBehaviour
                 }
                 break;
             case Reward_State.Second://中级级规则：未套中数组内随机获取，但为了红包，设定套中、未套中机会
-                GameObject index;
+                GameObject prefab;
                 // Same draw as in InitBox.
                 if (UnityEngine.Random.Range(0, 100) < 55 || three_get.Count == 0)
                 {
                     if (three_no.Count > 0)
                     {
-                        index = three_no[UnityEngine.Random.Range(0, three_no.Count)];
+                        prefab = three_no[UnityEngine.Random.Range(0, three_no.Count)];
                     }
                     else
                     {
-                        index = three_get[UnityEngine.Random.Range(0, three_get.Count)];
+                        prefab = three_get[UnityEngine.Random.Range(0, three_get.Count)];
                     }
                 }
                 else
                 {
-                    index = three_get[UnityEngine.Random.Range(0, three_get.Count)];
+                    prefab = three_get[UnityEngine.Random.Range(0, three_get.Count)];
                 }
-                var getMiddle = Instantiate(index, transParent);
+                var getMiddle = Instantiate(prefab, transParent);
                 getMiddle.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);//设置为更改前的值 套裁的时候是0.1
                 getMiddle.transform.DOScale(vector, 0.5f);//缩放到原来大小 以便进行动画播放
 
                 RewardItem middleReward = getMiddle.GetComponent<RewardItem>();
-                middleReward.Init(index.name, Reward_State.Second, false);
+                middleReward.Init(prefab.name, Reward_State.Second, false);
                 break;
             case Reward_State.Third://高级规则
                 number = UnityEngine.Random.Range(0, fourObject.Length);

@@ -181,8 +181,8 @@ public class RewardView : BasePop
                 string reward_type;
                 if (GameData.Instance.isRed)
                 {
-                    int type = UnityEngine.Random.Range(0, this.reward_type.Length);
-                    reward_type = this.reward_type[type];
+                    int index = UnityEngine.Random.Range(0, this.reward_type.Length);
+                    reward_type = this.reward_type[index];
                 }
                 else
                 {

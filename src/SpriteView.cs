@@ -151,17 +151,17 @@ public class SpriteView : MonoBehaviour
     /// </summary>
     public Sprite IconUpdateMusic()
     {
-        Sprite mask_item;
+        Sprite music_item;
         // Index 0 is the sprite for sound on, index 1 for sound off.
         if (AudioModel.Instance.AudioState)
         {
-            mask_item = icon_music_btn[0];
+            music_item = icon_music_btn[0];
         }
         else
         {
-            mask_item = icon_music_btn[1];
+            music_item = icon_music_btn[1];
         }
-        return mask_item;
+        return music_item;
     }
     /// <summary>
     /// 获得层获得的物品图标
