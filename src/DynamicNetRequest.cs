@@ -59,7 +59,7 @@ public class DynamicNetRequest
                 // to the callback, flagged false, so the caller can read the server's message.
                 if (code == 1)
                 {
-                    Debug.Log(true.ToString() + "-----完成签到" + json);
+                    Debug.Log(true + "-----完成签到" + json);
                     if (callback != null)
                     {
                         callback(true, json);
@@ -67,7 +67,7 @@ public class DynamicNetRequest
                 }
                 else
                 {
-                    Debug.Log(false.ToString() + "---完成签到---" + json);
+                    Debug.Log(false + "---完成签到---" + json);
                     if (callback != null)
                     {
                         callback(false, json);
@@ -102,7 +102,7 @@ public class DynamicNetRequest
                 int code = (int)json["code"];
                 if (code == 1)
                 {
-                    Debug.Log(true.ToString() + "-----完成每日任务" + json);
+                    Debug.Log(true + "-----完成每日任务" + json);
                     if (callback != null)
                     {
                         callback(true, json);
@@ -110,7 +110,7 @@ public class DynamicNetRequest
                 }
                 else
                 {
-                    Debug.Log(false.ToString() + "---完成每日任务---" + json);
+                    Debug.Log(false + "---完成每日任务---" + json);
                     if (callback != null)
                     {
                         callback(false, json);
@@ -168,7 +168,7 @@ public class DynamicNetRequest
                 int code = (int)json["code"];
                 if (code == 1)
                 {
-                    Debug.Log(true.ToString() + "-----打开红包" + json);
+                    Debug.Log(true + "-----打开红包" + json);
                     if (callback != null)
                     {
                         callback(true, json);
@@ -176,7 +176,7 @@ public class DynamicNetRequest
                 }
                 else
                 {
-                    Debug.Log(false.ToString() + "---打开红包---" + json);
+                    Debug.Log(false + "---打开红包---" + json);
                     if (callback != null)
                     {
                         callback(false, json);
@@ -210,7 +210,7 @@ public class DynamicNetRequest
                 int code = (int)json["code"];
                 if (code == 1)
                 {
-                    Debug.Log(true.ToString() + "-----转盘抽奖数据" + json);
+                    Debug.Log(true + "-----转盘抽奖数据" + json);
                     if (callback != null)
                     {
                         callback(true, json);
@@ -218,7 +218,7 @@ public class DynamicNetRequest
                 }
                 else
                 {
-                    Debug.Log(false.ToString() + "---转盘抽奖数据---" + json);
+                    Debug.Log(false + "---转盘抽奖数据---" + json);
                     if (callback != null)
                     {
                         callback(false, json);
@@ -252,7 +252,7 @@ public class DynamicNetRequest
                 int code = (int)json["code"];
                 if (code == 1)
                 {
-                    Debug.Log(true.ToString() + "-----提现签到" + json);
+                    Debug.Log(true + "-----提现签到" + json);
                     if (callback != null)
                     {
                         callback(true, json);
@@ -260,7 +260,7 @@ public class DynamicNetRequest
                 }
                 else
                 {
-                    Debug.Log(false.ToString() + "---提现签到---" + json);
+                    Debug.Log(false + "---提现签到---" + json);
                     if (callback != null)
                     {
                         callback(false, json);
@@ -295,7 +295,7 @@ public class DynamicNetRequest
                 int code = (int)json["code"];
                 if (code == 1)
                 {
-                    Debug.Log(true.ToString() + "-----修改图鉴套中次数" + json);
+                    Debug.Log(true + "-----修改图鉴套中次数" + json);
                     if (callback != null)
                     {
                         callback(true, json);
@@ -303,7 +303,7 @@ public class DynamicNetRequest
                 }
                 else
                 {
-                    Debug.Log(false.ToString() + "---修改图鉴套中次数---" + json);
+                    Debug.Log(false + "---修改图鉴套中次数---" + json);
                     if (callback != null)
                     {
                         callback(false, json);
@@ -337,7 +337,7 @@ public class DynamicNetRequest
                 int code = (int)json["code"];
                 if (code == 1)
                 {
-                    Debug.Log(true.ToString() + "-----打开红包" + json);
+                    Debug.Log(true + "-----打开红包" + json);
                     if (callback != null)
                     {
                         callback(true, json);
@@ -345,7 +345,7 @@ public class DynamicNetRequest
                 }
                 else
                 {
-                    Debug.Log(false.ToString() + "---打开红包---" + json);
+                    Debug.Log(false + "---打开红包---" + json);
                     if (callback != null)
                     {
                         callback(false, json);

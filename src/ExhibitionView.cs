@@ -93,7 +93,7 @@ public class ExhibitionView : BasePop
     {
         data = goods_data;
         Debug.Log("------数据长度" + data.Count);
-        int window_count = (int)Math.Ceiling(data.Count / (double)9);
+        int window_count = (int)Math.Ceiling(data.Count / 9.0);
         int child_len = window_count > content.transform.childCount ? window_count : content.transform.childCount;
         page_count = window_count;
         Debug.Log(page_count + "---图鉴一共页数");
@@ -159,7 +159,7 @@ public class ExhibitionView : BasePop
             if (handbook_unlock < unlock_arr[i])
             {
                 unlock_pro_lab.text = handbook_unlock + "/" + unlock_arr[i];
-                unlock_pro.value = (float)handbook_unlock / (float)unlock_arr[i];
+                unlock_pro.value = (float)handbook_unlock / unlock_arr[i];
                 return;
             }
         }
@@ -233,7 +233,7 @@ public class ExhibitionView : BasePop
             return;
         }
         // Moving from page 2 to page 1 disables the left button.
-        if (page_index == (2))
+        if (page_index == 2)
         {
             left_btn.interactable = false;
             Debug.Log("已经到了第一页");

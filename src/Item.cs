@@ -103,7 +103,7 @@ public class TaskItem : MonoBehaviour
         //任务进度
         pass_count = pass_count > count ? count : pass_count;
         // Progress is clamped for display only. For example, 5 of 3 shows "3/3" and a full bar.
-        slider.value = (float)pass_count / (float)count;
+        slider.value = (float)pass_count / count;
         slider_text.GetComponent<Text>().text = pass_count + "/" + count;
 
         // Reward_type 1 is coins, shown with the amount. Any other value shows the red packet icon

@@ -275,10 +275,10 @@ public class MainUiView : MonoBehaviour
         // them, so the box must hold no other children.
         if (center_box.transform.childCount == 0)
         {
-            right_btn_item = Instantiate(right_btn, center_box.transform) as GameObject;
+            right_btn_item = Instantiate(right_btn, center_box.transform);
             right_btn_item.transform.name = "right";
             right_btn_item.SetActive(true);
-            left_btn_item = Instantiate(left_btn, center_box.transform) as GameObject;
+            left_btn_item = Instantiate(left_btn, center_box.transform);
             left_btn_item.transform.name = "left";
             left_btn_item.SetActive(true);
         }
@@ -294,10 +294,10 @@ public class MainUiView : MonoBehaviour
             case Game_State.Game:
                 if (center_box.transform.childCount == 0)
                 {
-                    right_btn_item = Instantiate(right_btn, center_box.transform) as GameObject;
+                    right_btn_item = Instantiate(right_btn, center_box.transform);
                     right_btn_item.transform.name = "right";
                     right_btn_item.SetActive(true);
-                    left_btn_item = Instantiate(left_btn, center_box.transform) as GameObject;
+                    left_btn_item = Instantiate(left_btn, center_box.transform);
                     left_btn_item.transform.name = "left";
                     left_btn_item.SetActive(true);
                 }

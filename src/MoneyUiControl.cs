@@ -48,7 +48,7 @@ public class MoneyUiControl
         {
             // 10000 coins make 1 money, e.g. 2500 coins add 0.25. Money rises at once, whatever
             // the server replies.
-            float money = float.Parse((count / 10000f).ToString());
+            float money = count / 10000f;
             GameData.Instance.redbalance_data.Data.Money += money;
 
             DynamicNetRequest.Instance.CoinExchangeRed(count, (result =>
@@ -180,8 +180,8 @@ public class MoneyUiControl
             moneyUiView.online_text.transform.DOPause();
             PlayerPrefs.SetInt(logindataOnlineTime + "count", GameData.Instance.online_data.Data.Online_count);
             PlayerPrefs.SetInt(logindataOnlineTime + "time", GameData.Instance.online_data.Data.Online_time);
-            // Integer division already floors, e.g. 125 s shows 02:05.
-            int m = System.Convert.ToInt32(System.Math.Floor((decimal)(GameData.Instance.online_data.Data.Online_time / 60)));
+            // 125 s, say, shows 02:05.
+            int m = GameData.Instance.online_data.Data.Online_time / 60;
             int s = GameData.Instance.online_data.Data.Online_time % 60;
             string str_m = m >= 10 ? m + "" : "0" + m;
             string str_s = s >= 10 ? s + "" : "0" + s;

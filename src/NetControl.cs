@@ -90,7 +90,7 @@ public class NetControl
                     // Test builds get a suffix of five random digits. Each digit is 0 to 8, since
                     // the int overload of Random.Range excludes its upper bound, e.g. "30718". A
                     // new id is made only when no usable cached login exists.
-                    device = device + UnityEngine.Random.Range(0, 9).ToString() + UnityEngine.Random.Range(0, 9).ToString() + UnityEngine.Random.Range(0, 9).ToString() + UnityEngine.Random.Range(0, 9).ToString() + UnityEngine.Random.Range(0, 9).ToString();
+                    device = device + UnityEngine.Random.Range(0, 9) + UnityEngine.Random.Range(0, 9) + UnityEngine.Random.Range(0, 9) + UnityEngine.Random.Range(0, 9) + UnityEngine.Random.Range(0, 9);
                 }
                 else
                 {

@@ -168,7 +168,7 @@ public class PlayerControl : MonoBehaviour
                 {
                     power_slider_mark.transform.gameObject.SetActive(true);
                     // last_strength 0..1 maps onto x -271..271. Example: 0.5 gives -271 + 271 = 0.
-                    power_slider_mark.transform.localPosition = new Vector3(-271 + (542) * last_strength, 0, 0);//刻度需要重新赋值
+                    power_slider_mark.transform.localPosition = new Vector3(-271 + 542 * last_strength, 0, 0);//刻度需要重新赋值
                 }
                 if (GuideControl.Instance.is_new)
                 {

@@ -175,7 +175,7 @@ public class RMBView : BasePop
 
         float money = tixian_arr[choose_index];
 
-        Debug.Log("money: "+money+ "   special: " + special_first+ (money == special_first).ToString()+ (money != 0.3f && money != 0.5f && money != 0.8f && money != 1f).ToString());
+        Debug.Log("money: "+money+ "   special: " + special_first+ (money == special_first)+ (money != 0.3f && money != 0.5f && money != 0.8f && money != 1f));
         if (money < 100)
         {
             // tixian_config is keyed by the exact float amount, and a missing amount throws. The
@@ -198,7 +198,7 @@ public class RMBView : BasePop
         // Progress is days over target, so 2 of 3 gives 0.667. The button is enabled only while
         // Status is 0.
         tj_sign_prog_lab.text = GameData.Instance.tixiansign_data.Data[choose_index].Day + "/" + target_day;
-        tj_sign_prog.value = (float)GameData.Instance.tixiansign_data.Data[choose_index].Day / (float)target_day;
+        tj_sign_prog.value = (float)GameData.Instance.tixiansign_data.Data[choose_index].Day / target_day;
 
         tj_sign_btn.interactable = GameData.Instance.tixiansign_data.Data[choose_index].Status == 0 ? true : false;
 
@@ -224,7 +224,7 @@ public class RMBView : BasePop
         tj_level_lab.text = "累计解锁" + target_lv + "个物品可提现";
         tj_level_prog_lab.text = num + "/" + target_lv;
         // With 4 of 10 items unlocked, the bar shows 0.4.
-        tj_level_prog.value = (float)num / (float)target_lv;
+        tj_level_prog.value = (float)num / target_lv;
 
         if (num < target_lv)
         {
@@ -380,7 +380,7 @@ public class RMBView : BasePop
         DynamicNetRequest.Instance.withdrawalForWx(tixian_money, (bool isOver, string data) =>
         {
 
-            Debug.Log("进入提现回调："+isOver.ToString());
+            Debug.Log("进入提现回调："+isOver);
             if (isOver)
             {
                 // The balance is rounded to two places before subtracting. 1.234 becomes 1.23, and
