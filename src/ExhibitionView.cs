@@ -153,8 +153,7 @@ public class ExhibitionView : BasePop
     /// </summary>
     void UpdatePro()
     {
-        int a = unlock_arr.Count;
-        for (int i = 0; i < a; i++)
+        for (int i = 0; i < unlock_arr.Count; i++)
         {
             if (handbook_unlock < unlock_arr[i])
             {

@@ -250,8 +250,7 @@ public class MainUiView : MonoBehaviour
             GuideControl.Instance.EndStep();
         }
         //调用视频播放
-        int type = 0;
-        AdControl.Instance.playRewardedVideoAd(type, (isOver, adid) => {
+        AdControl.Instance.playRewardedVideoAd(0, (isOver, adid) => {
             // Only a fully watched ad grants 10 rings, and MoneyUiControl adds them locally only
             // after the server accepts.
             if (isOver)

@@ -97,11 +97,9 @@ public class MoneyUiView : MonoBehaviour
     /// </summary>
     public void OnlineTextAction()
     {
-        Vector3 vector3n = new Vector3(0.85f, 0.85f, 0.85f);
-        Vector3 vector3m = new Vector3(1f, 1f, 1f);
-        online_text.transform.DOScale(vector3n, 0.6f).OnComplete(() => 
+        online_text.transform.DOScale(new Vector3(0.85f, 0.85f, 0.85f), 0.6f).OnComplete(() => 
         {
-            online_text.transform.DOScale(vector3m, 0.6f).OnComplete(OnlineTextAction);
+            online_text.transform.DOScale(new Vector3(1f, 1f, 1f), 0.6f).OnComplete(OnlineTextAction);
         });
     }
     /// <summary>

@@ -211,7 +211,6 @@ public class NetControl
             if(isOver)
             {
                 GameData.Instance.user_data = JsonConvert.DeserializeObject<UserData>(data);
-                int code = GameData.Instance.user_data.Code;
             }
         });
     }

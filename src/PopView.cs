@@ -75,10 +75,9 @@ public class PopView : MonoBehaviour
     //根据名字显示指定弹窗
     public void ShowWindowByName(string name,System.Action<bool>[] callbackArr=null, object[] args = null, string pagername = null)
     {
-        GameObject pager = null; ;
         // The indexer throws for an unregistered name, so the null check only catches a registered
         // key whose object is missing.
-        pager = childMap[name];
+        GameObject pager = childMap[name];
 
         if (pager == null)
         {
@@ -120,8 +119,7 @@ public class PopView : MonoBehaviour
     //根据名字关闭指定弹窗
     public void CloseWindowByName(string name)
     {
-        GameObject pager = null; ;
-        pager = childMap[name];
+        GameObject pager = childMap[name];
         if (pager == null)
         {
             Debug.Log("程序错误");
@@ -143,8 +141,7 @@ public class PopView : MonoBehaviour
     /// </summary>
     /// <param name="name">二级页面名</param>
     public void ShowPager(string name) {
-        GameObject pager = null; ;
-        pager = childMap[name];
+        GameObject pager = childMap[name];
 
         // ShowPager and HidePager only toggle visibility; they never touch openMap or Viewer. The
         // turntable is the one page that also toggles the info-flow ad.
@@ -165,8 +162,7 @@ public class PopView : MonoBehaviour
             AdControl.Instance.hideInfomationFlow();
         }
 
-        GameObject pager = null; ;
-        pager = childMap[name];
+        GameObject pager = childMap[name];
         pager.SetActive(false);
     }
 
