@@ -21,7 +21,7 @@ public class GetRewardView : BasePop
         // IconGet only knows "ring" and "red"; any other type throws KeyNotFoundException.
         icon_spr.sprite = SpriteControl.Instance.IconGet(type);
         // Only rings are credited here, and count must parse as an int.
-        if (type == "ring")
+        if (type == Contants.AWARD_RING)
         {
             MoneyUiControl.Instance.AddRing(int.Parse(count));
         }

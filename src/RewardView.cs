@@ -36,7 +36,7 @@ public class RewardView : BasePop
     /// Pool picked at random when a box is opened and envelopes are enabled; each entry has equal
     /// odds.
     /// </summary>
-    private string[] reward_type = { "ring", "red" };
+    private string[] reward_type = { Contants.AWARD_RING, Contants.AWARD_RED };
 
     public override void Init(Action<bool>[] callbackArr = null, object[] args = null, string pagername = null)
     {
@@ -186,13 +186,13 @@ public class RewardView : BasePop
                 }
                 else
                 {
-                    reward_type = "ring";
+                    reward_type = Contants.AWARD_RING;
                 }
-                if (reward_type == "ring")
+                if (reward_type == Contants.AWARD_RING)
                 {
                     PopControl.Instance.ShowWindowByName(PopModel.GetRewardView, new Action<bool>[] { (result) => { if (result) { ContinueButton(); } } }, new object[] { reward_type, 5 }, null);
                 }
-                else if (reward_type == "red")
+                else if (reward_type == Contants.AWARD_RED)
                 {
                     string open_type = "2";
                     // Every fifth box envelope uses type "1", which requires a rewarded ad,

@@ -202,7 +202,7 @@ public class SignView : BasePop
                 // This page is hidden, not closed; the reward window receives SignView as its
                 // pager name so it can show this page again.
                 PopControl.Instance.HidePager(PopModel.SignView);
-                if (reward_type == "red")
+                if (reward_type == Contants.AWARD_RED)
                 {
                     float money = float.Parse(data["data"]["reward"].ToString());
                     // Type "5" makes RedPackView use the server amount without another open

@@ -18,7 +18,7 @@ public class TaskView : BasePop
     public TaskView()
     {
         // The listener is added here and again in Awake; nothing in this class removes it.
-        EventDispatcher.Instace.addEventListener("task_update", TaskUpdate);
+        EventDispatcher.Instace.addEventListener(EventType.TASK_UPDATE, TaskUpdate);
     }
 
     public override void Init(Action<bool>[] callbackArr = null, object[] args = null, string pagername = null)
@@ -32,7 +32,7 @@ public class TaskView : BasePop
 
     private void Awake()
     {
-        EventDispatcher.Instace.addEventListener("task_update", TaskUpdate);
+        EventDispatcher.Instace.addEventListener(EventType.TASK_UPDATE, TaskUpdate);
     }
     public void TaskUpdate(Event evt)
     {
